@@ -212,7 +212,7 @@ namespace ObdaRio
         #endregion
         #region 전송에 관한 이벤트
 
-        private CommandSentEventHandler CommandSent;
+        public event CommandSentEventHandler CommandSent;
         protected virtual void OnCommandSent(EventArgs e)
         {
             if (CommandSent != null)
@@ -221,7 +221,7 @@ namespace ObdaRio
             }
         }
 
-        private CommandSendingFailedEventHandler CommandFailed;
+        public event CommandSendingFailedEventHandler CommandFailed;
         protected virtual void OnCommandFailed(EventArgs e)
         {
             if (CommandFailed != null)
@@ -244,11 +244,12 @@ namespace ObdaRio
             }
         }
 
-        private DisconnectedEventHandler DisconnectedFromServer;
+        public event DisconnectedEventHandler DisconnectedFromServer;
         protected virtual void OnDisconnectedFromServer(EventArgs e)
         {
             if (DisconnectedFromServer != null)
             {
+                DisconnectedFromServer(this, new ClientEventArgs());
             }
         }
 
@@ -273,7 +274,7 @@ namespace ObdaRio
         #endregion
 
         #region 네트워크 상태에 대한 이벤트
-        private NetworkDeadEventHandler NetworkDead;
+        public event NetworkDeadEventHandler NetworkDead;
         protected virtual void OnNetworkDead(EventArgs e)
         {
             if (NetworkDead != null)
@@ -282,7 +283,7 @@ namespace ObdaRio
             }
         }
 
-        private NetworkAlivedEventHandler NetworkAlived;
+        public event NetworkAlivedEventHandler NetworkAlived;
         protected virtual void OnNetworkAlived(EventArgs e)
         {
             if (NetworkAlived != null)

@@ -22,7 +22,8 @@ namespace ObdaRio
         {
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new ProtoBinder();
-            return (ProtoBase)formatter.Deserialize(RecvData);
+            try { return (ProtoBase)formatter.Deserialize(RecvData); }
+            catch (SerializationException) { return null; }   // 스트림의 끝 또는 허용되지 않은 타입
         }
     }
 
