@@ -121,7 +121,7 @@ namespace ObdaRio
             else
                 OnConnectingSuccessed(new EventArgs());
         }
-        void bwReicever_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        void bwReceiver_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if(e.Error != null)
             {
@@ -145,7 +145,7 @@ namespace ObdaRio
                 bwReceiver = new BackgroundWorker();
                 bwReceiver.WorkerSupportsCancellation = true;
                 bwReceiver.DoWork += new DoWorkEventHandler(StartReceive);
-                bwReceiver.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwReicever_RunWorkerCompleted);
+                bwReceiver.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwReceiver_RunWorkerCompleted);
 
                 bwReceiver.RunWorkerAsync();
             }
